@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The engine's state is static, so the tests take turns.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Plays the host's scenes as a player would, from a new player's prefs, and keeps what they print.
+/// </summary>
+static class Play {
+	public static StringWriter output;
+
+	public static void Start(string scene) {
+		PlayerPrefs.DeleteAll();
+		Time.timeScale = 1;
+		output = new StringWriter();
+		Console.SetOut(output);
+		Host.Start(scene);
+	}
+
+	public static void Tap(string text) {
+		Rect rect = GUI.drawn.Last(d => d.text == text).rect;
+		Host.Run("tap " + (rect.x + rect.width / 2) + " " + (rect.y + rect.height / 2));
+	}
+
+	public static bool Shows(string text) {
+		return GUI.drawn.Any(d => d.text == text);
+	}
+}
