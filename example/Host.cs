@@ -114,7 +114,7 @@ public static class Host {
 		GameObject player = Make(null, "Player", "Player", 0, 0, 0);
 		Add<TankController>(player).bullet = playerBullet.AddComponent<Rigidbody>();
 		player.AddComponent<Animation>();
-		Make(Make(player, "PlayerTurret", "Untagged", 0, 1, 0), "playerGunPoint", "Untagged", 0, 0, 2);
+		Make(Make(player, "PlayerTurret", "Untagged", 0, 0, 0), "playerGunPoint", "Untagged", 0, 0, 2);
 		GameObject shield = Make(player, "Shield", "Shield", 0, 0, 0);
 		TextMesh shieldText = shield.AddComponent<TextMesh>();
 		shield.SetActive(false);

@@ -21,6 +21,7 @@ public class LevelGameController : MonoBehaviour {
 		// Counts only the enemies tagged at scene start. Enemies added later are not counted
 		// toward the win.
 		totalEnemyCount = GameObject.FindGameObjectsWithTag("Enemy").Length;
+		StartCoroutine("countdown");
 	}
 	
 	// Update is called once per frame

@@ -135,6 +135,7 @@ public class LevelGameplayGUI : MonoBehaviour {
 		TextAnchor originalAlignment = GUI.skin.label.alignment;
 		
 		GUI.skin.label.fontSize = 32;
+		GUI.Label(new Rect(245, 12, 150, 50), minutes.ToString("00")+":"+seconds.ToString("00"));
 
 		GUI.skin.label.fontSize = originalFontSize;
 		GUI.skin.label.alignment = TextAnchor.UpperRight;

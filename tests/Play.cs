@@ -26,6 +26,14 @@ static class Play {
 		Host.Run("tap " + (rect.x + rect.width / 2) + " " + (rect.y + rect.height / 2));
 	}
 
+	public static string LabelAt(float x, float y) {
+		return GUI.drawn.Single(d => d.kind == "label" && d.rect.x == x && d.rect.y == y).text;
+	}
+
+	public static GameObject Find(string name) {
+		return Engine.objects.LastOrDefault(o => o.name == name);
+	}
+
 	public static bool Shows(string text) {
 		return GUI.drawn.Any(d => d.text == text);
 	}
