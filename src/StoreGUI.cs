@@ -173,7 +173,7 @@ public class StoreGUI : MonoBehaviour
     }
 	
 	void addShields (int number){
-		int shields = PlayerPrefs.GetInt("shields");
+		int shields = PlayerPrefs.GetInt("shields", 5);
 		shields += number;
 		PlayerPrefs.SetInt("shields",shields);
 		

@@ -6,14 +6,6 @@ public class LevelTests {
 		return Engine.objects.FindAll(o => o.name == name).Count;
 	}
 
-	static void KillAll() {
-		foreach (string enemy in new[] { "Enemy1", "Enemy2", "Enemy3" }) {
-			Host.Run("tap 800 300");
-			Host.Run("hit PlayerBullet(Clone) " + enemy);
-			Host.Run("wait 0.8");
-		}
-	}
-
 	[Fact]
 	public void TapOutsideTheJoystickTurnsTheTurretAndFiresAtMostEvery800Milliseconds() {
 		Play.Start("Level1");
@@ -67,7 +59,7 @@ public class LevelTests {
 	public void ReplayingAnEarlierLevelLeavesUnlockAsItIs() {
 		Play.Start("Level1");
 		PlayerPrefs.SetInt("Unlock", 5);
-		KillAll();
+		Play.KillAll();
 		Host.Run("wait 2");
 		Assert.True(Play.Shows("Level Completed"));
 		Assert.Equal(5, PlayerPrefs.GetInt("Unlock", 1));
@@ -76,7 +68,7 @@ public class LevelTests {
 	[Fact]
 	public void NextAfterTheLastLevelGoesToTheMenu() {
 		Play.Start("Level20");
-		KillAll();
+		Play.KillAll();
 		Host.Run("wait 2");
 		Play.Tap("Ok");
 		Host.Run("wait 0.1");

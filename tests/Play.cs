@@ -26,6 +26,17 @@ static class Play {
 		Host.Run("tap " + (rect.x + rect.width / 2) + " " + (rect.y + rect.height / 2));
 	}
 
+	/// <summary>
+	/// Fires at each enemy in turn and hits it.
+	/// </summary>
+	public static void KillAll() {
+		foreach (string enemy in new[] { "Enemy1", "Enemy2", "Enemy3" }) {
+			Host.Run("tap 800 300");
+			Host.Run("hit PlayerBullet(Clone) " + enemy);
+			Host.Run("wait 0.8");
+		}
+	}
+
 	public static string LabelAt(float x, float y) {
 		return GUI.drawn.Single(d => d.kind == "label" && d.rect.x == x && d.rect.y == y).text;
 	}

@@ -2,14 +2,6 @@ using UnityEngine;
 using Xunit;
 
 public class TimedTests {
-	static void KillAll() {
-		foreach (string enemy in new[] { "Enemy1", "Enemy2", "Enemy3" }) {
-			Host.Run("tap 800 300");
-			Host.Run("hit PlayerBullet(Clone) " + enemy);
-			Host.Run("wait 0.8");
-		}
-	}
-
 	static void HitFromEnemy(string target) {
 		Host.Run("stay Enemy1 " + target);
 		Host.Run("hit EnemyBullet(Clone) " + target);
@@ -24,7 +16,7 @@ public class TimedTests {
 		Assert.Equal("2", Play.LabelAt(600, 660));
 		HitFromEnemy("Player");
 		Host.Run("stay Enemy1 Player");
-		KillAll();
+		Play.KillAll();
 		Host.Run("wait 2.1");
 		Assert.Equal("3", Play.LabelAt(1160, 0));
 		Assert.True(Play.Shows("[hudbarTexture]"));
@@ -55,7 +47,7 @@ public class TimedTests {
 	public void RewardCarriesOverAcrossTwoRounds() {
 		Play.Start("Shootout_01");
 		PlayerPrefs.SetInt("temp_kills", 5);
-		KillAll();
+		Play.KillAll();
 		Host.Run("wait 61");
 		Assert.True(Play.Shows("Defend Success"));
 		Assert.False(Play.Shows("Ok"));
@@ -64,7 +56,7 @@ public class TimedTests {
 		Play.Tap("Retry");
 		Host.Run("wait 0.1");
 		Assert.Equal("Shootout_01", Application.loadedLevelName);
-		KillAll();
+		Play.KillAll();
 		Host.Run("wait 61");
 		Assert.True(Play.Shows("You have been rewarded \n1 shield"));
 		Assert.Equal(6, PlayerPrefs.GetInt("shields", 5));
