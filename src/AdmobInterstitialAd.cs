@@ -44,4 +44,11 @@ public class AdmobInterstitialAd : MonoBehaviour {
 	{
 		interstitial.Destroy();
 	}
+
+	private void OnDestroy()
+	{
+		if (interstitial != null) {
+			interstitial.Destroy();
+		}
+	}
 }

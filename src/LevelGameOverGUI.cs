@@ -78,6 +78,9 @@ public class LevelGameOverGUI : MonoBehaviour {
 		if (bannerView != null) {
 			bannerView.Destroy ();		
 		}
+		if (interstitial != null) {
+			interstitial.Destroy();
+		}
 	}
 
 	private void beep() 

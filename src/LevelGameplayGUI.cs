@@ -28,6 +28,7 @@ public class LevelGameplayGUI : MonoBehaviour {
 
 	private bool isMainMenuPrompt;
 	private bool isPausePrompt;
+	private bool isGameOverShown;
 
 	private LevelGameController gameController;
 	
@@ -62,9 +63,10 @@ public class LevelGameplayGUI : MonoBehaviour {
 			doBack();
 		}
 
-		// This check runs every frame. The coroutine waits 2 s of scaled time before switching
-		// screens.
-		if (gameController.isGameOver()) {
+		// This check runs every frame but starts the coroutine once. The coroutine waits 2 s of
+		// scaled time before switching screens.
+		if (gameController.isGameOver() && !isGameOverShown) {
+			isGameOverShown = true;
 			StartCoroutine("showGameOverScreen");
 		}
 

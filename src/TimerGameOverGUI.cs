@@ -86,6 +86,9 @@ public class TimerGameOverGUI : MonoBehaviour {
 		if (bannerView != null) {
             bannerView.Destroy();
         }
+		if (interstitial != null) {
+			interstitial.Destroy();
+		}
 	}	
 	
 	private void loadBannerAd(){

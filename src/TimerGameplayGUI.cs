@@ -30,6 +30,7 @@ public class TimerGameplayGUI : MonoBehaviour {
 	
 	bool isMainMenuPrompt;
 	bool isPausePrompt;
+	bool isGameOverShown;
 	
 	TimerGameController gameController;
 	int minutes;
@@ -56,7 +57,8 @@ public class TimerGameplayGUI : MonoBehaviour {
 			doBack();	
 		}
 		
-		if (gameController.isGameOver()) {
+		if (gameController.isGameOver() && !isGameOverShown) {
+			isGameOverShown = true;
 			Debug.Log("GameController: game is over");
 			StartCoroutine("showGameOverScreen");	
 		}
