@@ -39,9 +39,7 @@ public class BatchInit : MonoBehaviour
 	{
 		foreach (var item in offer.Features)
 		{
-			var reference = item.Reference;
-			var value = item.Value;
-			if (reference.Equals("NO_ADS")) {
+			if (item.Reference.Equals("NO_ADS")) {
 				PlayerPrefs.SetInt("noAds", 1);
 				showPrompt("Ads have been unlocked,\nthanks to AppGratis");
 			}

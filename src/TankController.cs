@@ -24,7 +24,6 @@ public class TankController : MonoBehaviour {
    		for(int i = 0; i < fingers; i++) {
 			
 			Touch touch = Input.GetTouch(i);
-			int fingerId = touch.fingerId;
 			// Dont turn the turret when the touch takes place inside the joystick 
 			if (checkTouchPosition(touch.position) && touch.phase == TouchPhase.Began) {
 				moveTurret(touch.position);

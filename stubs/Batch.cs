@@ -12,7 +12,6 @@ public class Config {
 
 public class Feature {
 	public string Reference;
-	public string Value;
 }
 
 public class Offer {

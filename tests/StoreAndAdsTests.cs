@@ -127,7 +127,7 @@ public class StoreAndAdsTests {
 		Assert.Contains("batch: started with key YOUR_BATCH_DEV_API_KEY", Play.output.ToString());
 		BatchPlugin batch = Play.Find("BatchObject").GetComponent<BatchPlugin>();
 		Offer other = new Offer();
-		other.Features.Add(new Feature { Reference = "SHIELDS", Value = "5" });
+		other.Features.Add(new Feature { Reference = "SHIELDS" });
 		batch.RedeemAutomaticOffer(other);
 		Host.Run("wait 0.1");
 		Assert.Equal(0, PlayerPrefs.GetInt("noAds", 0));

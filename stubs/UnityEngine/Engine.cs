@@ -208,7 +208,6 @@ public enum KeyCode { Escape }
 public enum TouchPhase { Began }
 
 public struct Touch {
-	public int fingerId;
 	public Vector2 position;
 	public TouchPhase phase;
 }
