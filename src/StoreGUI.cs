@@ -144,7 +144,7 @@ public class StoreGUI : MonoBehaviour
     }
 
     private void onDeferred (PurchasableItem item) {
-        Debug.Log("Purchase deferred blud: "+item.Id);
+        Debug.Log("Purchase deferred: "+item.Id);
         showPrompt("Purchase deferred: \n" + item.name);
     }
 
